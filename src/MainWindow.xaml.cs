@@ -1,0 +1,26 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using Microsoft.Web.WebView2.Core;
+
+namespace FentaLor
+{
+    public partial class MainWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector
+    {
+        public WydConfig Config { get; set; }
+
+        public MainWindow()
+        {
+            this.InitializeComponent();
+            InitializeBrowser();
+        }
+
+        public async void InitializeBrowser()
+        {
+            string userDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\Renvador";
+            var environment = await CoreWebView2Environment.CreateAsync(null, userDataFolder, null);
+            await webView.EnsureCoreWebView2Async(environment);
+            webView.Source = new Uri("https://game-portal.example/launcher");
+        }
+    }
+}

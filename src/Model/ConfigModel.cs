@@ -1,0 +1,7 @@
+namespace FentaLor.Model
+{
+	public class ConfigModel
+	{
+		public WydConfig Config { get; set; }
+	}
+}
