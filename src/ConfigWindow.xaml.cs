@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace FentaLor
+{
+    public partial class ConfigWindow : UserControl
+    {
+        public ConfigWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}
