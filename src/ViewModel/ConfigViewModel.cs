@@ -125,8 +125,8 @@ namespace FentaLor.ViewModel
             Brightness = this.WydConfig.Bright;
             Sound = this.WydConfig.Sound;
             Music = this.WydConfig.Music;
-            IsReverseMode = this.WydConfig.CameraRotate == 0;
-            IsNormalMode = this.WydConfig.CameraRotate == 1;
+            IsReverseMode = this.WydConfig.CameraView == 0;
+            IsNormalMode = this.WydConfig.CameraView == 1;
             Cursor = this.WydConfig.Cursor;
 
             this.SaveCommand = new RelayCommand(() => Save(), () => true);
