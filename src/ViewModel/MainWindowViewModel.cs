@@ -340,8 +340,8 @@ namespace FentaLor.ViewModel
 			webClient.DownloadFileCompleted += WebClient_DownloadFileCompleted;
 			webClient.DownloadProgressChanged += WebClient_DownloadProgressChanged;
             TotalToUpdate = RemainingFiles; // we will try to download all!
-            DownloadNextFile(); // start For real
 			IsUpdating = true;
+            DownloadNextFile(); // start For real
         }
 		private void DownloadNextFile()
 		{
