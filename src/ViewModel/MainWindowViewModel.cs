@@ -243,8 +243,15 @@ namespace FentaLor.ViewModel
 
             if (result == MessageBoxResult.Yes)
             {
-                Process.Start("Renvador Fixer.exe");
-                CloseTrigger = true;
+                try
+                {
+                    Process.Start("Renvador Fixer.exe");
+                    CloseTrigger = true;
+                }
+                catch (Exception e)
+                {
+                    Log.LogException(e, "Fixer");
+                }
             }
         }
 
@@ -396,6 +403,14 @@ namespace FentaLor.ViewModel
 		private void WebClient_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
 		{
 			string file = Path.GetFileName(ActualItem.Url);
+			if (e.Cancelled || e.Error != null)
+			{
+				this.Log.Log($"Houve uma falha ao baixar o arquivo {file}: {e.Error?.Message}");
+				MessageBox.Show($"Houve uma falha ao baixar o arquivo {file}. O update não pode continuar\n{e.Error?.Message}");
+				File.Delete(file);
+				this.CloseTrigger = true;
+				return;
+			}
 			StageDescription = "Descompactando o arquivo " + Path.GetFileName(ActualItem.Url);
 			this.Log.Log("Descompactando o arquivo");
 
@@ -416,7 +431,13 @@ namespace FentaLor.ViewModel
 				File.Delete(file);
 			}
 			Version = ActualItem.Version; 
-			WydConfig.Save("Config.bin");
+			if (!WydConfig.Save("Config.bin"))
+			{
+				this.Log.Log($"Houve uma falha ao salvar a versão nova {this.Version}");
+				MessageBox.Show("Houve uma falha ao salvar a versão nova no Config.bin. O update não pode continuar");
+				this.CloseTrigger = true;
+				return;
+			}
 			this.Log.Log($"Salvando configurações da versão nova {this.Version}");
 			LastUpdateTime = new DateTime();
 			LastByteReceived = 0;
