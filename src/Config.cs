@@ -16,7 +16,7 @@ namespace FentaLor
             XmlSerializer serializer = new XmlSerializer(typeof(T));
             T result = new T();
 
-            using (var fileStream = new FileStream(path, FileMode.Open))
+            using (var fileStream = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 result = (T)serializer.Deserialize(fileStream);
             }
