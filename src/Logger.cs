@@ -39,6 +39,7 @@ namespace FentaLor
             {
                 var dt = DateTime.Now;
                 Sw.WriteLine($">> {dt:HH:mm:ss}: {e.Message}\n\nExceção foi gerada em {property}\n\n Stack: {e.StackTrace}");
+                Sw.Flush();
             }
         }
 
