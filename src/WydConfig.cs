@@ -74,7 +74,7 @@ namespace FentaLor
                 if (Resolution == 0)
                     throw new Exception("Selecione uma resolução");
 
-                using (var binaryWriter = new BinaryWriter(File.Create("Config.bin")))
+                using (var binaryWriter = new BinaryWriter(File.Create(path)))
                 {
                     binaryWriter.Write(Version);
                     binaryWriter.Write(Resolution);
