@@ -6,7 +6,7 @@ using FentaLor.ViewModel;
 
 namespace FentaLor
 {
-    public partial class MainWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector
+    public partial class MainWindow : Window
     {
         public WydConfig Config { get; set; }
 
