@@ -118,7 +118,7 @@ namespace FentaLor.ViewModel
                     actualTotal = 1;
 
 
-                return (int)(((float)UpdatedFiles/ (float)actualTotal) * 100);
+                return (int)((float)UpdatedFiles / actualTotal * 100);
             }
         }
 
@@ -363,8 +363,8 @@ namespace FentaLor.ViewModel
 			webClient.DownloadFileAsync(new Uri(actualItem.Url), Path.GetFileName(actualItem.Url));
             Log.Log($"Iniciado o download do update {actualItem.Url}. {UpdatedFiles}/{TotalToUpdate}");
             UpdateList.Remove(actualItem);
-			LastUpdateTime = System.DateTime.Now;
-            StartedAt = System.DateTime.Now;
+			LastUpdateTime = DateTime.Now;
+            StartedAt = DateTime.Now;
 			StageDescription = "Baixando o arquivo " + Path.GetFileName(actualItem.Url);
 		}
 
@@ -380,10 +380,10 @@ namespace FentaLor.ViewModel
 		}
 		private void WebClient_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
 		{
-            TimeSpan actualElapsedTime = System.DateTime.Now - LastUpdateTime;
+            TimeSpan actualElapsedTime = DateTime.Now - LastUpdateTime;
             if (actualElapsedTime.TotalMilliseconds < 500)
                 return;
-            TimeSpan totalElapsedTime = System.DateTime.Now - Model.StartedAt;
+            TimeSpan totalElapsedTime = DateTime.Now - Model.StartedAt;
             var seconds = (long) totalElapsedTime.TotalSeconds;
             if (seconds != 0)
             {
