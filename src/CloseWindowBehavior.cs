@@ -14,8 +14,8 @@ namespace FentaLor
 
         private static void OnCloseTriggerChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var myClass = d as CloseWindowBehavior;
-            myClass?.OnCloseTriggerChanged();
+            var behavior = d as CloseWindowBehavior;
+            behavior?.OnCloseTriggerChanged();
         }
 
         private void OnCloseTriggerChanged()
